@@ -54,6 +54,7 @@ public class WocButton : UserControl
 
     private void InitializeComponent()
     {
+        components = new Container();
         innerButton = new WocInnerButton();
         SuspendLayout();
         // 
@@ -156,6 +157,8 @@ public class WocInnerButton : Button
         Region = new Region(outerPath);
         g.FillPath(outerBrush, outerPath);
         g.FillPath(innerBrush, innerPath);
+        // The parent-coloured outline blends the clipped edge into the parent.
+        g.DrawPath(parentPen, outerPath);
 
         using SolidBrush stringBrush = new(currentTextColor);
         var stringRectangle = g.MeasureString(this.Text, Font);
