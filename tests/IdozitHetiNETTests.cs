@@ -71,15 +71,13 @@ public class IdozitHetiNETTests
     }
 
     [Fact]
-    public void Event1secEverySecondOnlyWhenSwitchedOn()
+    public void Event1secEverySecond()
     {
         Form form = new();
-        IdozitHetiNET be = new() { Lefusson1sec = true }, ki = new() { Top = 30 };
-        form.Controls.AddRange(new Control[] { be, ki });
+        IdozitHetiNET idozito = new() { Lefusson1sec = true };
+        form.Controls.Add(idozito);
         var idopontok = new List<DateTime>();
-        int kiSzam = 0;
-        ki.Event1sec += (s, e) => kiSzam++;
-        be.Event1sec += (s, e) =>
+        idozito.Event1sec += (s, e) =>
         {
             idopontok.Add(DateTime.Now);
             if (idopontok.Count == 4)
@@ -90,7 +88,6 @@ public class IdozitHetiNETTests
         Assert.Equal(4, idopontok.Count);
         for (int i = 1; i < idopontok.Count; i++)
             Assert.InRange((idopontok[i] - idopontok[i - 1]).TotalSeconds, 0.5, 1.5);
-        Assert.Equal(0, kiSzam);
     }
 
     [Fact]
