@@ -205,10 +205,10 @@ public class IdozitHetiNETTests
     public void EventujnapAt0001OnceWithNapnevAndNapsorszamRefreshed()
     {
         Form form = new();
-        // Monday only: the filter set on Sunday holds until the 0:01 refresh.
+        // Monday only: the seconds start with Monday's first tick at 0:00, with Monday's day values.
         IdozitHetiNET idozito = new() { Lefusson1sec = true, HetNapja = 1 };
         form.Controls.Add(idozito);
-        (string, int) betolteskor = default, ujnapkor = default;
+        (string, int) betolteskor = default, ujnapkor = default, elsoMasodperckor = default;
         DateTime ujnapIdo = default, elsoMasodperc = default;
         int ujnapSzam = 0, masodpercSzam = 0;
         idozito.Load += (s, e) => betolteskor = (idozito.Napnev, idozito.Napsorszam);
@@ -221,8 +221,8 @@ public class IdozitHetiNETTests
         idozito.Event1sec += (s, e) =>
         {
             if (++masodpercSzam == 1)
-                elsoMasodperc = DateTime.Now;
-            else if (masodpercSzam == 3)
+                (elsoMasodperc, elsoMasodperckor) = (DateTime.Now, (idozito.Napnev, idozito.Napsorszam));
+            if (ujnapSzam == 1 && (DateTime.Now - ujnapIdo).TotalSeconds > 2)
                 form.Close();
         };
         Futtat(form, 200000);
@@ -231,6 +231,7 @@ public class IdozitHetiNETTests
         Assert.Equal(1, ujnapSzam);
         Assert.Equal((0, 1, DayOfWeek.Monday), (ujnapIdo.Hour, ujnapIdo.Minute, ujnapIdo.DayOfWeek));
         Assert.Equal(("Hétfő", 1), ujnapkor);
-        Assert.True(elsoMasodperc > ujnapIdo);
+        Assert.Equal((0, 0, DayOfWeek.Monday), (elsoMasodperc.Hour, elsoMasodperc.Minute, elsoMasodperc.DayOfWeek));
+        Assert.Equal(("Hétfő", 1), elsoMasodperckor);
     }
 }

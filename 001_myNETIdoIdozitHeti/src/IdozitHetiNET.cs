@@ -17,11 +17,11 @@ namespace myNETIdoIdozitHeti
         public event EventHandler Event1sec;        //1 sec
         public event EventHandler Eventujnap;       //ujnap
 
-        [Description("Nap neve. 0:01-kor frissül")]        
+        [Description("Nap neve. 0:00-kor frissül")]        
         [Category("Misc")]
         public string Napnev { get => _napnev; private set => _napnev = value; }
         
-        [Description("Nap sorszáma. 0:01-kor frissül")]
+        [Description("Nap sorszáma. 0:00-kor frissül")]
         [Category("Misc")]
         public int Napsorszam { get => _napsorszam; private set => _napsorszam = value; }
 
@@ -102,7 +102,7 @@ namespace myNETIdoIdozitHeti
             set {
                 _hetinap = Math.Clamp(value, 0, 7);
                 // Recompute at once so a new weekday setting takes effect without waiting for the
-                // 0:01 refresh.
+                // new day's refresh.
                 Esemenyenged(DateTime.Now);               
             }            
         }
@@ -160,7 +160,7 @@ namespace myNETIdoIdozitHeti
         }
 
         /// <summary>
-        /// Sets the day values at load so they are valid before the first 0:01 refresh.
+        /// Sets the day values at load so they are valid before the first tick.
         /// </summary>
         private void IdozitHetiNET_Load(object sender, EventArgs e)
         {            
@@ -180,6 +180,15 @@ namespace myNETIdoIdozitHeti
 
             TextIdo = most.ToString("yyyy.MM.dd HH:mm:ss"); //label-en keresztül jelenitem meg a dátumot és időt
 
+            // The day name, weekday number and weekday filter follow the weekday from the first
+            // tick of a new day, 0:00 or the first one after the computer wakes, even when no tick
+            // falls in 0:01.
+            if (Napsorszam != (most.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)most.DayOfWeek))
+            {
+                Napszamnev(most);
+                Esemenyenged(most);
+            }
+
             #region 1sec-es esemény
             if (Lefusson1sec && _esemenyenged)              
             {
@@ -188,9 +197,6 @@ namespace myNETIdoIdozitHeti
             #endregion
 
             #region Új nap esemény (lefut 0:01-kor)
-            // The day name, weekday number and weekday filter are refreshed at 0:01, not at
-            // midnight, so for the first minute of a new day the previous day's filter still
-            // applies.
             if (most.Hour == 0 && most.Minute == 1)
             {
                 // The date check stops the ticks during 0:01 from raising the new-day event more
