@@ -206,8 +206,8 @@ namespace myNETIdoIdozitHeti
                 {
                     _utolsoUjNapIdopont = most;
                     Napszamnev(most);
-                    // The filter must be recomputed before the 15-minute, hourly and fixed-time
-                    // checks below, which read _esemenyenged in the same tick.
+                    // Repeats the refresh at the top of the tick, which has already set the day
+                    // values and the filter on the new day's first tick.
                     Esemenyenged(most);
                     Eventujnap?.Invoke(this, EventArgs.Empty);
                 }
