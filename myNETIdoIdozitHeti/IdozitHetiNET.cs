@@ -156,7 +156,7 @@ namespace myNETIdoIdozitHeti
         {
             int a = (int)most.DayOfWeek;
             if (a == 0) a = 7;
-            _esemenyenged = HetNapja == 0 || HetNapja == a ? true : false;
+            _esemenyenged = HetNapja == 0 || HetNapja == a;
         }
 
         /// <summary>
