@@ -142,8 +142,8 @@ namespace myNETIdoIdozitHeti
         /// </summary>
         private void Napszamnev(DateTime most)
         {            
-            int a = (int)most.DayOfWeek;
-            Napsorszam = a == 0 ? 7 : a;
+            int napszam = (int)most.DayOfWeek;
+            Napsorszam = napszam == 0 ? 7 : napszam;
             CultureInfo hu = new CultureInfo("hu-HU");
             Napnev = hu.TextInfo.ToTitleCase(most.ToString("dddd", hu));
         }
@@ -154,9 +154,9 @@ namespace myNETIdoIdozitHeti
         /// </summary>
         private void Esemenyenged(DateTime most)
         {
-            int a = (int)most.DayOfWeek;
-            if (a == 0) a = 7;
-            _esemenyenged = HetNapja == 0 || HetNapja == a;
+            int napszam = (int)most.DayOfWeek;
+            if (napszam == 0) napszam = 7;
+            _esemenyenged = HetNapja == 0 || HetNapja == napszam;
         }
 
         /// <summary>
