@@ -161,10 +161,10 @@ public class WocInnerButton : Button
         g.DrawPath(parentPen, outerPath);
 
         using SolidBrush stringBrush = new(currentTextColor);
-        var stringRectangle = g.MeasureString(this.Text, Font);
+        var stringSize = g.MeasureString(this.Text, Font);
         // Centres the glyph by measuring it with the current font: half the leftover width and
         // height on each side.
-        g.DrawString(this.Text, Font, stringBrush, (Width - stringRectangle.Width) / 2, (Height - stringRectangle.Height) / 2);
+        g.DrawString(this.Text, Font, stringBrush, (Width - stringSize.Width) / 2, (Height - stringSize.Height) / 2);
     }
 
     /// <summary>
